@@ -155,8 +155,8 @@ namespace UnityEngine
         public bool isKinematic;
         public PhysicsMaterial2D sharedMaterial;
 
-        // One fixed step of 0.02 s on a mass of 1.
-        public void AddForce(Vector2 force) => velocity = velocity + force * 0.02f;
+        // One fixed step on a mass of 1.
+        public void AddForce(Vector2 force) => velocity = velocity + force * Engine.frameTime;
     }
 
     public struct ColliderDistance2D
