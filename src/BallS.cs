@@ -8,7 +8,7 @@ public class BallS : MonoBehaviour
 {
     public const float velocityMult = 3;
     public const float maxVelocity = 10;
-    public const float maxArrowLen = 10f / 3;
+    public const float maxArrowLen = maxVelocity / velocityMult;
 
     public Sprite wmelonSprite, melonSprite, wmelonBrokenSprite, melonBrokenSprite;
     /// <summary>
