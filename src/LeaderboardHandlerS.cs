@@ -38,7 +38,6 @@ public class LeaderboardHandlerS : MonoBehaviour
                 {
                     inputField.text = string.Empty;
                     leaderboardText.text = "\n\n\nYour name cannot start with a number";
-                    inputField.text = string.Empty;
                     return;
                 }
             }
